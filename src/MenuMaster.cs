@@ -61,7 +61,7 @@ public class MenuMaster : MonoBehaviour
             redirect("https://renmenix.example:1025");
         } else
         {
-            System.Diagnostics.Process.Start("https://renmenix.example:1025");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://renmenix.example:1025") { UseShellExecute = true });
         }
     }
 

@@ -231,7 +231,7 @@ public static class SaveManager
     }
     public static void OpenLevelFolder()
     {
-        Process.Start(Application.persistentDataPath + "/levels/");
+        Process.Start(new ProcessStartInfo(Application.persistentDataPath + "/levels/") { UseShellExecute = true });
     }
     /// <summary>
     /// Currently returns the entries unchanged.
