@@ -219,7 +219,7 @@ namespace Host
             }
             string content = "";
             Text text = transform.GetComponent<Text>();
-            if (text != null && text.enabled)
+            if (text != null && text.enabled && text.text != "")
             {
                 content += " \"" + text.text + "\"";
             }
@@ -248,9 +248,8 @@ namespace Host
             }
             if (content != "")
             {
-                Transform parent = transform.parent;
-                string label = parent != null && parent.GetComponent<Listing>() != null ? parent.name + "/" + transform.name : transform.name;
-                screen.AppendLine("  " + label + ":" + content);
+                string parent = transform.parent != null ? transform.parent.name + "/" : "";
+                screen.AppendLine("  " + parent + transform.name + ":" + content);
             }
             for (int i = 0; i < transform.childCount; i++)
             {
