@@ -121,6 +121,7 @@ public class TileEntity : MonoBehaviour
             transform.position = new Vector3(pos.x, pos.y, -1);
             yield return new WaitForEndOfFrame();
         }
+        transform.position = tile.transform.position + new Vector3(0, 0, -1);
         Moving = false;
     }
 

@@ -1,8 +1,6 @@
 using System;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class LevelTests
 {
     [Fact]
