@@ -114,10 +114,6 @@ namespace UnityEngine
         {
             return HashCode.Combine(x, y);
         }
-        public override string ToString()
-        {
-            return "(" + x + ", " + y + ")";
-        }
     }
 
     public struct Vector3
@@ -165,15 +161,7 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float x, y, width, height;
-
-        public Rect(float x, float y, float width, float height)
-        {
-            this.x = x;
-            this.y = y;
-            this.width = width;
-            this.height = height;
-        }
+        public float width, height;
     }
 
     public struct Color
