@@ -64,11 +64,12 @@ namespace Host
                     }
                     return "";
                 case "mouse":
-                    if (words.Count < 4 || Camera.main == null)
+                    Camera main = Camera.main;
+                    if (words.Count < 4 || main == null)
                     {
                         return "Usage: mouse X Y left|right\n";
                     }
-                    Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(int.Parse(words[1]), int.Parse(words[2]), 0));
+                    Input.mousePosition = main.WorldToScreenPoint(new Vector3(int.Parse(words[1]), int.Parse(words[2]), 0));
                     Input.HeldMouseButtons[words[3] == "right" ? 1 : 0] = true;
                     Engine.RunFrame();
                     Input.Release();
@@ -189,7 +190,8 @@ namespace Host
         {
             StringBuilder screen = new StringBuilder();
             screen.AppendLine("Scene: " + Engine.SceneName);
-            Vector3 camera = Camera.main != null ? Camera.main.transform.position : Vector3.zero;
+            Camera main = Camera.main;
+            Vector3 camera = main != null ? main.transform.position : Vector3.zero;
             screen.AppendLine(string.Format(CultureInfo.InvariantCulture, "Camera: ({0:0.00}, {1:0.00})", camera.x, camera.y));
             List<string> panels = new List<string>();
             foreach (GameObject panel in Scenes.Panels)

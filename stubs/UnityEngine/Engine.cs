@@ -218,15 +218,10 @@ namespace UnityEngine
             object current = coroutine.routine.Current;
             coroutine.frame = frameCount;
             coroutine.kind = 0;
-            if (current is WaitForSeconds wait)
+            if (current is TimedWait wait)
             {
                 coroutine.kind = 1;
                 coroutine.until = time + wait.seconds;
-            }
-            else if (current is WaitForSecondsRealtime realtime)
-            {
-                coroutine.kind = 1;
-                coroutine.until = time + realtime.seconds;
             }
             else if (current is WaitForEndOfFrame)
             {
@@ -391,23 +386,30 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    /// <summary>
+    /// A wait of so many seconds; the frames' time is the only clock, so real time is the same.
+    /// </summary>
+    public abstract class TimedWait : YieldInstruction
     {
         internal readonly float seconds;
 
-        public WaitForSeconds(float seconds)
+        protected TimedWait(float seconds)
         {
             this.seconds = seconds;
         }
     }
 
-    public sealed class WaitForSecondsRealtime : YieldInstruction
+    public sealed class WaitForSeconds : TimedWait
     {
-        internal readonly float seconds;
-
-        public WaitForSecondsRealtime(float seconds)
+        public WaitForSeconds(float seconds) : base(seconds)
         {
-            this.seconds = seconds;
+        }
+    }
+
+    public sealed class WaitForSecondsRealtime : TimedWait
+    {
+        public WaitForSecondsRealtime(float seconds) : base(seconds)
+        {
         }
     }
 
