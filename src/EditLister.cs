@@ -90,22 +90,22 @@ public class EditLister : Lister
 
     public void ApplyToTile()
     {
-        // Needs the list built for the current tile; child 0 is the header, and the attribute rows
-        // follow it.
+        // Needs the list built for the current tile; child 0 is kept by Clear, child 1 is the header,
+        // and the attribute rows follow it.
         if (ReadyToApply && ListingParent.childCount >= TileAttributes)
         {
 
             DataEntry[] TileEntries = new DataEntry[TileAttributes];
-            // Total rows minus the header and the tile rows. Example: 4 children with 1 tile
-            // attribute leaves 2 entity entries.
-            DataEntry[] EntityEntries = new DataEntry[ListingParent.childCount - 1 - TileAttributes];
+            // Total rows minus the kept child, the header and the tile rows. Example: 4 children with
+            // 1 tile attribute leaves 1 entity entry.
+            DataEntry[] EntityEntries = new DataEntry[ListingParent.childCount - 2 - TileAttributes];
             for (int i = 0; i < TileAttributes; i++)
             {
                 TileEntries[i] = ListingParent.GetChild(i + 2).GetComponent<EditListing>().ToDataEntry();
             }
-            for (int i = 0; i < ListingParent.childCount - TileAttributes - 1; i++)
+            for (int i = 0; i < ListingParent.childCount - TileAttributes - 2; i++)
             {
-                EntityEntries[i] = ListingParent.GetChild(i + TileAttributes + 1).GetComponent<EditListing>().ToDataEntry();
+                EntityEntries[i] = ListingParent.GetChild(i + TileAttributes + 2).GetComponent<EditListing>().ToDataEntry();
             }
             EditTile.SetData(TileEntries);
             EditTile.UpdateSprite();
@@ -125,14 +125,14 @@ public class EditLister : Lister
     public void Copy()
     {
         DataEntry[] TileEntries = new DataEntry[TileAttributes];
-        DataEntry[] EntityEntries = new DataEntry[ListingParent.childCount - 1 - TileAttributes];
+        DataEntry[] EntityEntries = new DataEntry[ListingParent.childCount - 2 - TileAttributes];
         for (int i = 0; i < TileAttributes; i++)
         {
             TileEntries[i] = ListingParent.GetChild(i + 2).GetComponent<EditListing>().ToDataEntry();
         }
-        for (int i = 0; i < ListingParent.childCount - TileAttributes - 1; i++)
+        for (int i = 0; i < ListingParent.childCount - TileAttributes - 2; i++)
         {
-            EntityEntries[i] = ListingParent.GetChild(i + TileAttributes + 1).GetComponent<EditListing>().ToDataEntry();
+            EntityEntries[i] = ListingParent.GetChild(i + TileAttributes + 2).GetComponent<EditListing>().ToDataEntry();
         }
         Editor.TileClipboard = TileEntries;
         Editor.TileEntityClipboard = EntityEntries;

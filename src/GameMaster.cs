@@ -248,12 +248,12 @@ public class GameMaster : MonoBehaviour
     }
     /// <summary>
     /// Mirrors the format LoadLevel reads. An empty tile that holds an entity is written as the
-    /// entity's ID, and a null tile as "0". Theme is always written as "1".
+    /// entity's ID, and a null tile as "0". Theme is written as the index of CurrentTheme.
     /// </summary>
     public string CurrentLevelToString()
     {
         string levelString = "Name" + StaticHolder.LevelStringSplitter2 + LevelName + StaticHolder.LevelStringSplitter1 +
-        "Theme" + StaticHolder.LevelStringSplitter2 + "1" + StaticHolder.LevelStringSplitter1 +
+        "Theme" + StaticHolder.LevelStringSplitter2 + System.Array.IndexOf(StaticHolder.Themes, CurrentTheme) + StaticHolder.LevelStringSplitter1 +
         "Size" + StaticHolder.LevelStringSplitter2 + tiles.Length + "," + tiles[0].Length + StaticHolder.LevelStringSplitter1 +
         "TileData" + StaticHolder.LevelStringSplitter2;
         for(int x = 0; x < tiles.Length;x++)

@@ -74,12 +74,11 @@ public class Lister : MonoBehaviour
 
         if (!AutoColumns && !AdaptListingToFitColumns)
         {
-            // Row count is Count/Columns plus 0.1 rounded, e.g. 5 items in 2 columns gives
-            // round(2.6) = 3 rows.
-            ListingParent.sizeDelta = new Vector2(ListingParent.sizeDelta.x, Spacer + ((Spacer + height) * Mathf.RoundToInt((float)Count / (float)Columns + 0.1f)));
+            // Row count is Count/Columns rounded up, e.g. 4 items in 3 columns gives 2 rows.
+            ListingParent.sizeDelta = new Vector2(ListingParent.sizeDelta.x, Spacer + ((Spacer + height) * Mathf.CeilToInt((float)Count / (float)Columns)));
         } else
         {
-            ListingParent.sizeDelta = new Vector2(0, Spacer + ((Spacer + height) * Mathf.RoundToInt((float)Count / (float)Columns + 0.1f))); //Note: The X has been set for fit listings
+            ListingParent.sizeDelta = new Vector2(0, Spacer + ((Spacer + height) * Mathf.CeilToInt((float)Count / (float)Columns))); //Note: The X has been set for fit listings
         }
 
         if (AdaptListingToFitColumns)
@@ -160,9 +159,8 @@ public class Lister : MonoBehaviour
 
         if (AutoColumns)
         {
-            // This check is the opposite of the one in the single-prefab list: here point anchors
-            // force one column.
-            if (ListingPrefabs[0].transform.GetComponent<RectTransform>().anchorMin == ListingPrefabs[0].transform.GetComponent<RectTransform>().anchorMax)
+            // As in the single-prefab list, a stretched prefab forces one column.
+            if (ListingPrefabs[0].transform.GetComponent<RectTransform>().anchorMin != ListingPrefabs[0].transform.GetComponent<RectTransform>().anchorMax)
             {
                 Columns = 1;
             }
@@ -190,11 +188,11 @@ public class Lister : MonoBehaviour
 
         if (!AutoColumns && !AdaptListingToFitColumns)
         {
-            ListingParent.sizeDelta = new Vector2(ListingParent.sizeDelta.x, Spacer + ((Spacer + height) * Mathf.RoundToInt((float)Count / (float)Columns + 0.1f)));
+            ListingParent.sizeDelta = new Vector2(ListingParent.sizeDelta.x, Spacer + ((Spacer + height) * Mathf.CeilToInt((float)Count / (float)Columns)));
         }
         else
         {
-            ListingParent.sizeDelta = new Vector2(ListingParent.sizeDelta.x, Spacer + ((Spacer + height) * Mathf.RoundToInt((float)Count / (float)Columns + 0.1f)));
+            ListingParent.sizeDelta = new Vector2(ListingParent.sizeDelta.x, Spacer + ((Spacer + height) * Mathf.CeilToInt((float)Count / (float)Columns)));
         }
 
         if (AdaptListingToFitColumns)
@@ -254,10 +252,11 @@ public class Lister : MonoBehaviour
                     row++;
                 }
             }
-            offset += Spacer + height; //End of loop, add extra offset! (might not be correct!)
+            if (col == 1 || i == Count - 1) //End of a row, add extra offset!
+                offset += Spacer + height;
         }
-        // The final height uses only the last prefab height.
-        ListingParent.sizeDelta = new Vector2(ListingParent.sizeDelta.x, Spacer + ((Spacer + height) * Mathf.RoundToInt((float)Count / (float)Columns + 0.1f)));
+        // The final height is the rows' accumulated offset.
+        ListingParent.sizeDelta = new Vector2(ListingParent.sizeDelta.x, Spacer + offset);
         return Listings;
     }
 

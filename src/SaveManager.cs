@@ -50,9 +50,9 @@ public static class SaveManager
         {
             case RuntimePlatform.WebGLPlayer:
                 UnityEngine.Debug.Log("Saved level: " + level.ToString() + "\n to: " + Folder + "as" + Name);
-                // The level string is stored under the bare level name as its key. The folder only
-                // affects the name list.
-                PlayerPrefs.SetString(Name, level.ToString());
+                // The level string is stored under the key "[" + Folder + "]" + Name, so levels of the
+                // same name in two folders stay apart.
+                PlayerPrefs.SetString("[" + Folder + "]" + Name, level.ToString());
                 PlayerPrefs.Save();
                 AlterLevelNamesForWebGL(Name, Folder);
                 break;
@@ -95,7 +95,7 @@ public static class SaveManager
         switch (Application.platform)
         {
             case RuntimePlatform.WebGLPlayer:
-                return Level.FromString(PlayerPrefs.GetString(Name, ""));
+                return Level.FromString(PlayerPrefs.GetString("[" + Folder + "]" + Name, ""));
             default:
                 Directory.CreateDirectory(Application.persistentDataPath + "/levels/" + Folder);
 
@@ -135,24 +135,27 @@ public static class SaveManager
                     dataEntries = newArray;
                 }
                 sr.Close();
-                // A file that reads as a single entry is treated as an old binary save.
-                if(dataEntries.Length == 1)
+                // A file that starts with a NUL byte, as a BinaryFormatter stream does, is treated as an
+                // old binary save.
+                if(dataEntries.Length > 0 && dataEntries[0].Name.StartsWith('\0'))
                 {
                     // Legacy levels
                     UnityEngine.Debug.Log("Pre 0.2.4 Save");
 
-                    file = File.OpenRead(loc);
+                    using (file = File.OpenRead(loc))
+                    {
 
-                    BinaryFormatter bf = new BinaryFormatter();
-                    // Only the Level type may be created from the binary stream. Any other type
-                    // throws SerializationException.
-                    bf.Binder = new LegacyLevelBinder();
+                        BinaryFormatter bf = new BinaryFormatter();
+                        // Only the Level type may be created from the binary stream. Any other type
+                        // throws SerializationException.
+                        bf.Binder = new LegacyLevelBinder();
 
-                    Level level = (Level)bf.Deserialize(file);
+                        Level level = (Level)bf.Deserialize(file);
 
-                    dataEntries = level.LevelData();
+                        dataEntries = level.LevelData();
 
-                    file.Close();
+                        file.Close();
+                    }
                 }
                 Level lvl = Level.LevelDataToLevel(dataEntries);
                 UnityEngine.Debug.Log("Loaded level: " + Level.LevelToString(lvl));
@@ -164,7 +167,7 @@ public static class SaveManager
         switch (Application.platform)
         {
             case RuntimePlatform.WebGLPlayer:
-                PlayerPrefs.DeleteKey(Name);
+                PlayerPrefs.DeleteKey("[" + Folder + "]" + Name);
                 PlayerPrefs.Save();
                 AlterLevelNamesForWebGL(Name, Folder, true);
                 break;

@@ -64,13 +64,10 @@ public class Tile : MonoBehaviour
         for (int i = 0; i < Enters.Length; i++)
         {
             string[] Ents = Enters[i].Split(new string[] { "☺" }, System.StringSplitOptions.None);
-            for (int j = 0; j < Enters.Length; j++)
-            {
-                DataEntry[] NewEntry = new DataEntry[(Entries.Length + 1)];
-                Entries.CopyTo(NewEntry, 0);
-                NewEntry[Entries.Length] = new DataEntry(Ents[0], Ents[1]);
-                Entries = NewEntry;
-            }
+            DataEntry[] NewEntry = new DataEntry[(Entries.Length + 1)];
+            Entries.CopyTo(NewEntry, 0);
+            NewEntry[Entries.Length] = new DataEntry(Ents[0], Ents[1]);
+            Entries = NewEntry;
         }
         SetData(Entries);
     }

@@ -79,6 +79,22 @@ public class EditorTests : GameTest
         Run("mouse 5 2 left", "type \"Integer: Value\" 0");
         Assert.Equal(1, ((Gem)TileAt(5, 2).entity).PointTier);
         Assert.Contains("Integer: Value/Value: [1]", Screen);
+
+        // Rows of one row share a height; the list is as tall as its rows.
+        EditLister lister = Engine.Objects().Find(o => o.name == "EditLister").GetComponent<EditLister>();
+        lister.Columns = 2;
+        Run("mouse 3 2 left");
+        Assert.Equal(RowAt("TileInfo: 0"), RowAt("Integer: Signal"));
+        Assert.Equal(RowAt("TileInfo: 0") - 65, RowAt("Boolean: Horizontal"));
+        lister.Columns = 1;
+        global::Host.Assets.TileInfoRow.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 60);
+        Run("mouse 4 2 left");
+        Assert.Equal(25 + 85 + 65, lister.ListingParent.sizeDelta.y);
+    }
+
+    private static float RowAt(string name)
+    {
+        return Engine.Objects().Find(o => o.name == name).GetComponent<RectTransform>().anchoredPosition.y;
     }
 
     [Fact]
@@ -88,6 +104,7 @@ public class EditorTests : GameTest
         Run("click Editor SetMode Edit", "mouse 3 2 left", "type \"Integer: Signal\" 7", "toggle \"Boolean: Horizontal\"");
 
         Run("click \"TileInfo: 0\" Copy", "mouse 4 2 left", "click \"TileInfo: 0\" Paste");
+        Assert.Empty(Editor.TileEntityClipboard);
 
         Assert.Equal(7, ((Door)TileAt(4, 2)).Signal);
         Assert.Equal("...--.", Row(2).Substring(0, 6));

@@ -36,6 +36,16 @@ public class MenuTests : GameTest
         Run("click Editor BackToMainMenu", "click MenuMaster Menu Edit", "click \"LevelRow: mine\" Delete");
         Assert.DoesNotContain("mine", Screen);
         Assert.Empty(Directory.GetFiles(Levels));
+
+        // Four levels in three columns take two rows.
+        Lister lister = UnityEngine.Engine.Objects().Find(o => o.name == "MenuMaster").GetComponent<MenuMaster>().EditLister;
+        lister.Columns = 3;
+        for (int i = 0; i < 4; i++)
+        {
+            SaveManager.SaveLocal("level" + i, Level("2"));
+        }
+        Run("click MenuMaster Menu Edit");
+        Assert.Equal(25 + 2 * 65, lister.ListingParent.sizeDelta.y);
     }
 
     [Fact]
@@ -70,6 +80,10 @@ public class MenuTests : GameTest
         {
             new BinaryFormatter().Serialize(file, new Level { name = "old", ThemeInt = 1, Width = 2, Height = 2, TileData = "2111" });
         }
+        using (FileStream file = File.Create(Path.Combine(Levels, "wide.dat")))
+        {
+            new BinaryFormatter().Serialize(file, new Level { name = "wide", Width = 10, Height = 1, TileData = "2111111110" });
+        }
         using (FileStream file = File.Create(Path.Combine(Levels, "bad.dat")))
         {
             new BinaryFormatter().Serialize(file, new DataEntry("Name", "bad"));
@@ -80,6 +94,7 @@ public class MenuTests : GameTest
         Assert.Equal("old", old.name);
         Assert.Equal(2, old.Height);
         Assert.Equal("2111", old.TileData);
+        Assert.Equal("2111111110", SaveManager.LoadLocal("wide").TileData);
         Assert.Throws<SerializationException>(() => SaveManager.LoadLocal("bad"));
     }
 
@@ -93,6 +108,9 @@ public class MenuTests : GameTest
         Assert.False(Directory.Exists(Levels));
 
         Run("click Editor BackToMainMenu", "click MenuMaster Menu Edit", "click \"LevelRow: web\" Play");
+        Assert.Equal("@#", Row(0).Substring(0, 2));
+        SaveManager.SaveLocal("web", Level("02"), "Campaign");
+        Run("click GameMaster BackToMainMenu", "click MenuMaster Menu Edit", "click \"LevelRow: web\" Play");
         Assert.Equal("@#", Row(0).Substring(0, 2));
         Run("click GameMaster BackToMainMenu", "click MenuMaster Menu Edit", "click \"LevelRow: DefaultLevel\" Delete");
         Assert.DoesNotContain("DefaultLevel", Screen);

@@ -205,6 +205,10 @@ namespace UnityEngine
         {
             return (int)Math.Round(f);
         }
+        public static int CeilToInt(float f)
+        {
+            return (int)Math.Ceiling(f);
+        }
         public static int Abs(int value)
         {
             return Math.Abs(value);
