@@ -80,7 +80,7 @@ public class EditorTests : GameTest
         Assert.Equal(1, ((Gem)TileAt(5, 2).entity).PointTier);
         Assert.Contains("Integer: Value/Value: [1]", Screen);
 
-        // Rows of one row share a height; the list is as tall as its rows.
+        // Listings in one row share a height; the list is as tall as its rows.
         EditLister lister = Engine.Objects().Find(o => o.name == "EditLister").GetComponent<EditLister>();
         lister.Columns = 2;
         Run("mouse 3 2 left");
