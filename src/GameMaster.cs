@@ -137,13 +137,13 @@ public class GameMaster : MonoBehaviour
             tiles[x] = new Tile[level.Height];
             for(int y = 0; y < level.Height; y++)
             {
-                int i2 = 1;
+                int tileID = 1;
                 if(i < level.TileData.Length)
                 {
                     // Only one character is parsed per tile ID.
-                    i2 = int.Parse(level.TileData[i].ToString());
+                    tileID = int.Parse(level.TileData[i].ToString());
                 }
-                Tile newTile = TileAndEntityFromInt(new Vector2Int(x, y), i2);
+                Tile newTile = TileAndEntityFromInt(new Vector2Int(x, y), tileID);
                 if (i + 1 < level.TileData.Length)
                 {
                     if (level.TileData[i + 1].ToString() == "&")

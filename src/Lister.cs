@@ -42,32 +42,32 @@ public class Lister : MonoBehaviour
             }
             else
             {
-                float width2 = (width + ColumnSpacer);
+                float columnWidth = (width + ColumnSpacer);
                 // Usable width, e.g. parent 800, spacer 25, tolerance 0.5 gives 775.5; with prefab
                 // width 200 that fits 775.5 / 225 = 3 columns.
-                float width3 = (ListingParent.rect.width - ColumnSpacer + AutoColumnTolerance);
+                float usableWidth = (ListingParent.rect.width - ColumnSpacer + AutoColumnTolerance);
  
                 // Guards the division: a negative step is made positive and zero becomes 1.
-                if (width2 <= 0)
+                if (columnWidth <= 0)
                 {
-                    if (width2 < 0)
+                    if (columnWidth < 0)
                     {
-                        width2 *= -1;
+                        columnWidth *= -1;
                     }
                     else
                     {
-                        width2 = 1;
+                        columnWidth = 1;
                     }
                 }
-                Columns = (int)(width3 / width2);
+                Columns = (int)(usableWidth / columnWidth);
                 if (Columns < 1)
                 {
-                    Debug.LogWarning("Auto Column Waring: Got under one column! Setting to one as backup.\nDebuginfo:" + width3 + " / " + width2);
+                    Debug.LogWarning("Auto Column Waring: Got under one column! Setting to one as backup.\nDebuginfo:" + usableWidth + " / " + columnWidth);
                     Columns = 1;
                 }
                 else
                 {
-                    Debug.Log("Auto Column: " + Columns + "\nDebuginfo:" + width3 + " / " + width2);
+                    Debug.Log("Auto Column: " + Columns + "\nDebuginfo:" + usableWidth + " / " + columnWidth);
                 }
             }
         }
@@ -166,19 +166,19 @@ public class Lister : MonoBehaviour
             }
             else
             {
-                float width2 = (width + ColumnSpacer);
-                if (width2 <= 0)
+                float columnWidth = (width + ColumnSpacer);
+                if (columnWidth <= 0)
                 {
-                    if (width2 < 0)
+                    if (columnWidth < 0)
                     {
-                        width2 *= -1;
+                        columnWidth *= -1;
                     }
                     else
                     {
-                        width2 = 1;
+                        columnWidth = 1;
                     }
                 }
-                Columns = (int)((ListingParent.sizeDelta.x - ColumnSpacer) / width2);
+                Columns = (int)((ListingParent.sizeDelta.x - ColumnSpacer) / columnWidth);
                 if (Columns < 1)
                 {
                     Columns = 1;
