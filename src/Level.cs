@@ -59,8 +59,8 @@ public class Level
             if (entry.Name == "Size")
             {
                 // Size is "Width,Height", for example "50,30".
-                level.Width = int.Parse(entry.Data.Split(','.ToString().ToCharArray()[0])[0]);
-                level.Height = int.Parse(entry.Data.Split(','.ToString().ToCharArray()[0])[1]);
+                level.Width = int.Parse(entry.Data.Split(',')[0]);
+                level.Height = int.Parse(entry.Data.Split(',')[1]);
             }
             else if (entry.Name == "Theme")
             {

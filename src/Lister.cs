@@ -75,10 +75,10 @@ public class Lister : MonoBehaviour
         if (!AutoColumns && !AdaptListingToFitColumns)
         {
             // Row count is Count/Columns rounded up, e.g. 4 items in 3 columns gives 2 rows.
-            ListingParent.sizeDelta = new Vector2(ListingParent.sizeDelta.x, Spacer + ((Spacer + height) * Mathf.CeilToInt((float)Count / (float)Columns)));
+            ListingParent.sizeDelta = new Vector2(ListingParent.sizeDelta.x, Spacer + ((Spacer + height) * Mathf.CeilToInt((float)Count / Columns)));
         } else
         {
-            ListingParent.sizeDelta = new Vector2(0, Spacer + ((Spacer + height) * Mathf.CeilToInt((float)Count / (float)Columns))); //Note: The X has been set for fit listings
+            ListingParent.sizeDelta = new Vector2(0, Spacer + ((Spacer + height) * Mathf.CeilToInt((float)Count / Columns))); //Note: The X has been set for fit listings
         }
 
         if (AdaptListingToFitColumns)
@@ -188,11 +188,11 @@ public class Lister : MonoBehaviour
 
         if (!AutoColumns && !AdaptListingToFitColumns)
         {
-            ListingParent.sizeDelta = new Vector2(ListingParent.sizeDelta.x, Spacer + ((Spacer + height) * Mathf.CeilToInt((float)Count / (float)Columns)));
+            ListingParent.sizeDelta = new Vector2(ListingParent.sizeDelta.x, Spacer + ((Spacer + height) * Mathf.CeilToInt((float)Count / Columns)));
         }
         else
         {
-            ListingParent.sizeDelta = new Vector2(ListingParent.sizeDelta.x, Spacer + ((Spacer + height) * Mathf.CeilToInt((float)Count / (float)Columns)));
+            ListingParent.sizeDelta = new Vector2(ListingParent.sizeDelta.x, Spacer + ((Spacer + height) * Mathf.CeilToInt((float)Count / Columns)));
         }
 
         if (AdaptListingToFitColumns)

@@ -25,7 +25,7 @@ public static class SaveManager
                 string PlayerPrefsString = PlayerPrefs.GetString("[FOLDER]" + Folder, "");
                 if (PlayerPrefsString != "")
                 {
-                    return PlayerPrefsString.Split(";"[0]);
+                    return PlayerPrefsString.Split(';');
                 }
                 else
                 {
