@@ -65,7 +65,6 @@ public class Player : TileEntity
             // returns false, so the player cannot step into it here.
             if (Dir.y <= -1 && gem.Speed)
             {
-                int TierPoints = ((Gem)Entity).PointTier;
                 Entity.ProperDestroy();
             }
             else
