@@ -91,7 +91,7 @@ public class MenuMaster : MonoBehaviour
             string outputbuilder = "";
 
             bool first = true;
-            foreach (DataEntry i in output)
+            foreach (DataEntry entry in output)
             {
                 if (!first)
                 {
@@ -101,7 +101,7 @@ public class MenuMaster : MonoBehaviour
                 {
                     first = false;
                 }
-                outputbuilder += i.Name + ": " + i.Data;
+                outputbuilder += entry.Name + ": " + entry.Data;
                 
             }
             download(l.name + ".dat", outputbuilder);
