@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: the UI components that the game's scripts use, and the event
 // system.
 using System;
-using System.Reflection;
 
 namespace UnityEngine.UI
 {
@@ -67,10 +66,10 @@ namespace UnityEngine.UI
     [Serializable]
     public class UIEvent
     {
-        public Object[] Targets = new Object[0];
+        public Component[] Targets = new Component[0];
         public string[] Methods = new string[0];
 
-        public void AddListener(Object target, string method)
+        public void AddListener(Component target, string method)
         {
             Array.Resize(ref Targets, Targets.Length + 1);
             Array.Resize(ref Methods, Methods.Length + 1);
@@ -81,9 +80,7 @@ namespace UnityEngine.UI
         {
             for (int i = 0; i < Targets.Length; i++)
             {
-                Object target = Targets[i];
-                MethodInfo method = target.GetType().GetMethod(Methods[i], Type.EmptyTypes);
-                Engine.Guard(() => method.Invoke(target, null));
+                Engine.Call(Targets[i], Methods[i]);
             }
         }
     }
