@@ -153,8 +153,6 @@ public static class SaveManager
                         Level level = (Level)bf.Deserialize(file);
 
                         dataEntries = level.LevelData();
-
-                        file.Close();
                     }
                 }
                 Level lvl = Level.LevelDataToLevel(dataEntries);
